@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SocketAck : MonoBehaviour {
+	public string address;
+	public int packetId;
+	public string sendData;
+
+	public SocketAck(string add, int id, string data)
+	{
+		address = add;
+		packetId = id;
+		sendData = data;
+	}
+
+
+	
+
+
+}
