@@ -33,7 +33,7 @@ public class SlotMachine : MonoBehaviour {
 
 	public AudioSource dramaSound;
 
-	public HighlightLine highlightLine;
+	public HightlightRenders highlightLine;
 	public CoinDrop coinDrop;
 
 	Line[] lineList;

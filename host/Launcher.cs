@@ -1,0 +1,125 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+// A button of the scene: a click calls what the engine's button would (SendMessage), a long press
+// calls holdMethod.
+public class Click : MonoBehaviour
+{
+	public GameObject target;
+	public string method;
+	public string holdMethod;
+	public object arg;
+}
+
+// Marks a panel or popup; it is open while active and, where given, while open() holds.
+public class Popup : MonoBehaviour
+{
+	public Func<bool> open;
+}
+
+// Does the engine's part for the start and the tests: launches, runs the typed commands and
+// prints the open screen.
+public static class Launcher
+{
+	public static string Launch(int? seed = null)
+	{
+		Engine.Reset();
+		if (seed.HasValue)
+			UnityEngine.Random.InitState(seed.Value);
+		if (Engine.scenes.Count == 0)
+			Scenes.Register();
+		Engine.LoadScene(0);
+		return Screen();
+	}
+
+	public static string Do(string command)
+	{
+		var scene = Engine.loadedScene;
+		var parts = command.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		var arg = parts.Length > 1 ? parts[1] : "";
+		switch (parts.Length > 0 ? parts[0] : "")
+		{
+			case "wait":
+				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "click":
+			case "hold":
+				var button = Buttons().FirstOrDefault(b => b.name == arg);
+				if (button != null)
+					button.target.SendMessage(parts[0] == "click" ? button.method : button.holdMethod, button.arg);
+				else if (Engine.Objects.FirstOrDefault(o => o.name == arg) is GameObject spawned)
+					spawned.SendMessage("OnClick");
+				else
+					return "no button " + arg;
+				Engine.Frame();
+				break;
+			case "key":
+				Input.PressKey(Enum.Parse<KeyCode>(arg));
+				Engine.Frame();
+				break;
+			case "drag":
+				var scrollView = Engine.Objects.Select(o => o.GetComponent<UIScrollView>()).First(s => s != null);
+				scrollView.transform.localPosition += Vector3.right * float.Parse(arg, CultureInfo.InvariantCulture);
+				scrollView.onMomentumMove?.Invoke();
+				var spring = scrollView.GetComponent<SpringPanel>();
+				if (spring == null || !spring.enabled)
+					scrollView.onStoppedMoving?.Invoke();
+				Engine.Frame();
+				break;
+			case "quit":
+				Engine.Quit();
+				break;
+			case "screen":
+				break;
+			default:
+				return "commands: wait S, click NAME, hold NAME, key Escape, drag DX, screen, quit";
+		}
+		// A newly loaded scene gets its first frame (Start) before it is shown.
+		if (scene != Engine.loadedScene && !Engine.quit)
+			Engine.Frame();
+		return Screen();
+	}
+
+	// The buttons that take a press: active, collider on, and not inside a closed popup.
+	static Click[] Buttons()
+	{
+		return Engine.Objects.Select(o => o.GetComponent<Click>())
+			.Where(c => c != null && (c.GetComponent<BoxCollider>() == null || c.GetComponent<BoxCollider>().enabled)
+				&& Shown(c.transform)).ToArray();
+	}
+
+	static bool Shown(Transform t)
+	{
+		var popup = t == null ? null : t.GetComponent<Popup>();
+		return t == null || (popup == null || popup.open == null || popup.open()) && Shown(t.parent);
+	}
+
+	public static string Screen()
+	{
+		if (Engine.quit)
+			return "[quit]";
+		var s = new StringBuilder("[" + Application.loadedLevelName + "]\n");
+		foreach (var go in Engine.Objects.ToArray())
+		{
+			var label = go.GetComponent<UILabel>();
+			if (label != null && label.enabled && label.text != "")
+				s.Append(go.name + ": " + label.text + "\n");
+			var sprite = go.GetComponent<UISprite>();
+			if (sprite != null && sprite.fillAmount < 1f)
+				s.Append(go.name + ": fill " + sprite.fillAmount.ToString("0.00") + "\n");
+			if (go.GetComponent<UIScrollView>() != null)
+				s.Append(go.name + ": x " + go.transform.localPosition.x.ToString("0") + "\n");
+		}
+		var popups = Engine.Objects.Select(o => o.GetComponent<Popup>()).Where(p => p != null && (p.open == null || p.open()));
+		s.Append("open: " + string.Join(", ", popups.Select(p => p.name)) + "\n");
+		s.Append("buttons: " + string.Join(", ", Buttons().Select(b =>
+			b.GetComponent<ButtonClass>() is ButtonClass bc ? b.name + "(" + bc.uiSprite.spriteName + ")" : b.name)) + "\n");
+		var reels = Engine.Objects.Select(o => o.GetComponent<Line>()).Where(l => l != null).OrderBy(l => l.idx).ToArray();
+		for (int row = 4; row >= 2 && reels.Length > 0; row--)
+			s.Append(string.Join(" ", reels.Select(l => l.items[row].GetTileType().ToString().PadLeft(2))) + "\n");
+		return s.ToString().TrimEnd('\n');
+	}
+}
