@@ -40,7 +40,7 @@ public class SelectLoginPlatform : MonoBehaviour {
 	
 	public void GuestLogin()
 	{
-	
+		CloseThis();
 	}
 	
 }

@@ -1063,6 +1063,8 @@ public class SlotMachine : MonoBehaviour {
 			Debug.Log(msg);
 		}
 
+		Send_GameEndEvent();
+
 		// Consumes pool entries once per evaluated spin and refills the pool when it runs low.
 		DeleteArray();
 	}
@@ -1928,6 +1930,7 @@ public class SlotMachine : MonoBehaviour {
 		}
 		
 		DoRoll();
+		Send_GameStartEvent();
 		
 		GameSoundManager._instance.EffectAudioStop();
 		
@@ -2286,7 +2289,7 @@ public void PressSpin()
 					rand = UnityEngine.Random.Range(0, 6);
 
 				bool same = false;
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < count; j++)
 				{
 					if (array[j] == rand)
 					{
@@ -2295,8 +2298,7 @@ public void PressSpin()
 					}
 				}
 
-				// A value already in the triple is drawn again. The array starts all zero, so the
-				// duplicate check also sees those zeros.
+				// A value already in the triple is drawn again.
 				if (same == false)
 				{
 					array[count] = rand;
@@ -2315,7 +2317,7 @@ public void PressSpin()
 		//이미 불러간 배열은 삭제 후 누적량이 일정 이하일 때 재배열 요청
 		for (int i = 0; i < 5; i++)
 		{
-			arrayList.RemoveAt(i);
+			arrayList.RemoveAt(0);
 		}
 
 		// Regenerates the pool once fewer than 100 triples remain.
