@@ -105,7 +105,7 @@ public static class Launcher
 		foreach (var go in Engine.Objects.ToArray())
 		{
 			var label = go.GetComponent<UILabel>();
-			if (label != null && label.enabled && label.text != "")
+			if (label != null && label.enabled && label.text != "" && Shown(go.transform))
 				s.Append(go.name + ": " + label.text + "\n");
 			var sprite = go.GetComponent<UISprite>();
 			if (sprite != null && sprite.fillAmount < 1f)
