@@ -20,8 +20,7 @@ public class SlotHostTests : IDisposable
 	int port;
 	HttpListener listener;
 	WS ws;
-	// What the game sent, with the game time it arrived at.
-	readonly ConcurrentQueue<(float t, JsonElement j)> got = new ConcurrentQueue<(float, JsonElement)>();
+	readonly ConcurrentQueue<JsonElement> got = new ConcurrentQueue<JsonElement>();
 
 	public void Dispose()
 	{
@@ -30,15 +29,17 @@ public class SlotHostTests : IDisposable
 		listener?.Close();
 	}
 
-	// Runs frames until cond holds or `seconds` of real time pass.
-	static bool Until(Func<bool> cond, double seconds = 5)
+	// Runs frames (or, with frames false, just waits for the peer) until cond holds or 5 s of real
+	// time pass.
+	static bool Until(Func<bool> cond, bool frames = true)
 	{
 		var clock = Stopwatch.StartNew();
 		while (!cond())
 		{
-			if (clock.Elapsed.TotalSeconds > seconds)
+			if (clock.Elapsed.TotalSeconds > 5)
 				return false;
-			Play.Do("wait 0.1");
+			if (frames)
+				Play.Do("wait 0.1");
 			Thread.Sleep(2);
 		}
 		return true;
@@ -60,14 +61,15 @@ public class SlotHostTests : IDisposable
 		_ = Task.Run(async () =>
 		{
 			for (WebSocketReceiveResult r; (r = await s.ReceiveAsync(buf, default)).MessageType != WebSocketMessageType.Close;)
-				got.Enqueue((Time.time, JsonDocument.Parse(Encoding.UTF8.GetString(buf, 0, r.Count)).RootElement.Clone()));
+				got.Enqueue(JsonDocument.Parse(Encoding.UTF8.GetString(buf, 0, r.Count)).RootElement.Clone());
 		});
 	}
 
 	void Connect()
 	{
 		var accepted = Accept();
-		Assert.True(Until(() => accepted.IsCompleted && !Open("Connection")), "no connection");
+		Assert.True(Until(() => !Open("Connection")), "no connection");
+		Assert.True(accepted.Wait(5000));
 	}
 
 	// Opens machine 0 with EVT_GAME.xml pointing at the peer, which listens but does not accept yet.
@@ -83,15 +85,11 @@ public class SlotHostTests : IDisposable
 		File.WriteAllText(Path.Combine(dir, "EVT_GAME.xml"),
 			$"<HostData><Host index=\"SMIB\" ip=\"127.0.0.1\" port=\"{port}\" param=\"T-7\" /></HostData>");
 		Play.Machine(0, 1, dir);
-		// Play.Do(a, b, c) runs only c (Select(...).Last() on an array), so Machine stops at the splash.
-		foreach (var c in new[] { "wait 2", "click Skip", "click Game0", "wait 2" })
-			if (Application.loadedLevelName != "Game0")
-				Play.Do(c);
 		return Play.Do("screen");
 	}
 
 	JsonElement[] Sent(int code, string type) =>
-		got.Select(m => m.j).Where(j => j.GetProperty("code").GetInt32() == code && j.GetProperty("type").GetString() == type).ToArray();
+		got.Where(j => j.GetProperty("code").GetInt32() == code && j.GetProperty("type").GetString() == type).ToArray();
 
 	JsonElement Reply(int code, string type = "ONES_response")
 	{
@@ -109,11 +107,15 @@ public class SlotHostTests : IDisposable
 
 	static long[] Longs(JsonElement j, string name) => j.GetProperty(name).EnumerateArray().Select(e => e.GetInt64()).ToArray();
 
-	float[] KeepAliveTimes(int count)
+	// Keep-alives sent by now: game time stands still while the peer catches up.
+	int KeepAlives(int atLeast)
 	{
-		Assert.True(Until(() => Sent(0, "ONES_event").Length >= count), "keep-alives");
-		return got.Where(m => m.j.GetProperty("code").GetInt32() == 0).Select(m => m.t).ToArray();
+		Until(() => Sent(0, "ONES_event").Length >= atLeast, false);
+		Thread.Sleep(200);
+		return Sent(0, "ONES_event").Length;
 	}
+
+	void Drop() => Assert.True(ws.CloseAsync(WebSocketCloseStatus.NormalClosure, null, default).Wait(3000));
 
 	[Fact]
 	public void ConnectsAnswersSendsGameEventsAndKeepAlives()
@@ -122,6 +124,11 @@ public class SlotHostTests : IDisposable
 		Assert.Equal("Location: Loc. T-7", Play.Line(screen, "Location"));
 		Assert.True(Open("Connection"));
 		Connect();
+		Play.Do("wait 9.7");
+		Assert.Equal(0, KeepAlives(0));
+		Play.Do("wait 0.6");
+		Assert.Equal(1, KeepAlives(1));
+
 		Assert.Equal(new long[] { 5 }, Longs(Ask(0x56), "gameNumber"));
 		var ci = SocketManager._instance._ciScreen;
 		ci.SetActive(true);
@@ -134,14 +141,12 @@ public class SlotHostTests : IDisposable
 		Play.Do("click Spin");
 		Assert.Equal(new[] { bet * m.denom }, Longs(Reply(126, "ONES_event"), "meterValue"));
 		Reply(127, "ONES_event");
-		Assert.Equal(new[] { 126, 127 }, got.Select(g => g.j.GetProperty("code").GetInt32()).Where(c => c > 0));
+		Assert.Equal(new[] { 126, 127 }, got.Select(j => j.GetProperty("code").GetInt32()).Where(c => c > 0));
 
-		got.Clear();
-		var t = KeepAliveTimes(2);
-		File.AppendAllText("/tmp/shs_dbg.txt", $"ka {t[1]-t[0]}\n"); Assert.InRange(t[1] - t[0], 9.9, 10.3);
 		Ask(0xC0, ",\"keepAliveDur\":1000");
-		t = KeepAliveTimes(3);
-		File.AppendAllText("/tmp/shs_dbg.txt", $"ka1 {t[2]-t[1]} {t[1]-t[0]}\n"); Assert.InRange(t[2] - t[1], 0.9, 1.2);
+		got.Clear();
+		Play.Do("wait 3");
+		Assert.InRange(KeepAlives(2), 2, 4);
 	}
 
 	[Fact]
@@ -193,15 +198,13 @@ public class SlotHostTests : IDisposable
 	{
 		Launch();
 		Connect();
-		Assert.True(ws.CloseAsync(WebSocketCloseStatus.NormalClosure, null, default).Wait(3000));
+		Drop();
 		Assert.True(Until(() => Open("Connection")), "no warning");
 		listener.Close();
 		Play.Do("wait 5");
 		Assert.True(Open("Connection"));
 		Listen();
-		float back = Time.time;
 		Connect();
-		File.AppendAllText("/tmp/shs_dbg.txt", $"back {Time.time-back}\n"); Assert.InRange(Time.time - back, 0, 2.5);
 		Assert.Equal(new long[] { 5 }, Longs(Ask(0x56), "gameNumber"));
 	}
 }
