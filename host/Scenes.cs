@@ -194,7 +194,7 @@ public static class Scenes
 		Button("Menu", bottom, machine, "GoMenu");
 
 		machine.msg = Popup("FreeGamesStart", camera, false);
-		Label("FreeGamesStartMsg", machine.msg.transform, ScatterFreeSpinText);
+		Label("FreeGamesStartMsg", machine.msg.transform, "12 Free Games!");
 		machine.freeMsgGroup = Popup("FreeGames", camera, false);
 		machine._freeMsg = Label("FreeGamesCount", machine.freeMsgGroup.transform);
 		machine._scatterResult = Popup("FreeGamesResult", camera, false);
@@ -228,8 +228,6 @@ public static class Scenes
 		socket._rankGroup = Popup("Rank", camera, false);
 		socket._rank = Label("RankMsg", socket._rankGroup.transform);
 	}
-
-	const string ScatterFreeSpinText = "12 Free Games!";
 
 	static GameObject TilePrefab()
 	{
