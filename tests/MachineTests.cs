@@ -77,6 +77,17 @@ public class MachineTests
 	}
 
 	[Fact]
+	public void ThePoolHoldsDistinctTriplesWithEverySymbolAndASpinDropsTheFiveItUsed()
+	{
+		var machine = Play.Machine();
+		Assert.All(machine.arrayList, t => Assert.Equal(3, t.Distinct().Count()));
+		Assert.Contains(machine.arrayList, t => t.Contains(0));
+		var next = machine.arrayList.Skip(5).Take(5).ToArray();
+		Play.Do("click Spin", "wait 3.5");
+		Assert.Equal(next, machine.arrayList.Take(5));
+	}
+
+	[Fact]
 	public void BetStepsWrapRoundAndThePerLineBetAndPayTableFollow()
 	{
 		var machine = Play.Machine();
