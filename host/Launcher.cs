@@ -40,10 +40,11 @@ public static class Launcher
 		var scene = Engine.loadedScene;
 		var parts = command.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		var arg = parts.Length > 1 ? parts[1] : "";
+		float number;
 		switch (parts.Length > 0 ? parts[0] : "")
 		{
-			case "wait":
-				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+			case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number):
+				Engine.Run(number);
 				break;
 			case "click":
 			case "hold":
@@ -56,13 +57,15 @@ public static class Launcher
 					return "no button " + arg;
 				Engine.Frame();
 				break;
-			case "key":
-				Input.PressKey(Enum.Parse<KeyCode>(arg));
+			case "key" when Enum.TryParse(arg, out KeyCode key):
+				Input.PressKey(key);
 				Engine.Frame();
 				break;
-			case "drag":
-				var scrollView = Engine.Objects.Select(o => o.GetComponent<UIScrollView>()).First(s => s != null);
-				scrollView.transform.localPosition += Vector3.right * float.Parse(arg, CultureInfo.InvariantCulture);
+			case "drag" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number):
+				var scrollView = Engine.Objects.Select(o => o.GetComponent<UIScrollView>()).FirstOrDefault(s => s != null);
+				if (scrollView == null)
+					return "nothing to drag here";
+				scrollView.transform.localPosition += Vector3.right * number;
 				scrollView.onMomentumMove?.Invoke();
 				var spring = scrollView.GetComponent<SpringPanel>();
 				if (spring == null || !spring.enabled)

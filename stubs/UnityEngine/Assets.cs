@@ -58,7 +58,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public static Camera main { get { return Engine.Objects.SelectMany(o => o.GetComponentsInChildren<Camera>()).FirstOrDefault(); } }
+		public static Camera main { get { return Engine.Objects.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null); } }
 	}
 
 	public class AssetBundle : Object
