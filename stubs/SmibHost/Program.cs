@@ -57,32 +57,37 @@ class Program
 			var ws = (await context.AcceptWebSocketAsync(null)).WebSocket;
 			game = ws;
 			Console.WriteLine("connected");
-			var buf = new byte[8192];
-			var message = new MemoryStream();
-			try
+			_ = Task.Run(() => Read(ws));
+		}
+	}
+
+	static async Task Read(WebSocket ws)
+	{
+		var buf = new byte[8192];
+		var message = new MemoryStream();
+		try
+		{
+			while (true)
 			{
-				while (true)
+				var r = await ws.ReceiveAsync(new ArraySegment<byte>(buf), CancellationToken.None);
+				if (r.MessageType == WebSocketMessageType.Close)
 				{
-					var r = await ws.ReceiveAsync(new ArraySegment<byte>(buf), CancellationToken.None);
-					if (r.MessageType == WebSocketMessageType.Close)
-					{
-						await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
-						break;
-					}
-					message.Write(buf, 0, r.Count);
-					if (r.EndOfMessage)
-					{
-						Console.WriteLine("< " + Encoding.UTF8.GetString(message.ToArray()));
-						message.SetLength(0);
-					}
+					await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
+					break;
+				}
+				message.Write(buf, 0, r.Count);
+				if (r.EndOfMessage)
+				{
+					Console.WriteLine("< " + Encoding.UTF8.GetString(message.ToArray()));
+					message.SetLength(0);
 				}
 			}
-			catch (Exception)
-			{
-			}
-			game = null;
-			ws.Dispose();
-			Console.WriteLine("disconnected");
 		}
+		catch (Exception)
+		{
+		}
+		Interlocked.CompareExchange(ref game, null, ws);
+		ws.Dispose();
+		Console.WriteLine("disconnected");
 	}
 }
