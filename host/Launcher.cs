@@ -14,10 +14,12 @@ public class Click : MonoBehaviour
 	public object arg;
 }
 
-// Marks a panel or popup; it is open while active and, where given, while open() holds.
+// Marks a panel or popup; it is open while active and, where given, while open() holds. An open
+// popup that covers lets only its own buttons take a press.
 public class Popup : MonoBehaviour
 {
 	public Func<bool> open;
+	public bool covers;
 }
 
 // Does the engine's part for the start and the tests: launches, runs the typed commands and
@@ -51,7 +53,7 @@ public static class Launcher
 				var button = Buttons().FirstOrDefault(b => b.name == arg);
 				if (button != null)
 					button.target.SendMessage(parts[0] == "click" ? button.method : button.holdMethod, button.arg);
-				else if (Engine.Objects.FirstOrDefault(o => o.name == arg) is GameObject spawned)
+				else if (Engine.Objects.FirstOrDefault(o => o.name == arg && o.GetComponent<Click>() == null) is GameObject spawned)
 					spawned.SendMessage("OnClick");
 				else
 					return "no button " + arg;
@@ -68,7 +70,13 @@ public static class Launcher
 				scrollView.transform.localPosition += Vector3.right * number;
 				scrollView.onMomentumMove?.Invoke();
 				var spring = scrollView.GetComponent<SpringPanel>();
-				if (spring == null || !spring.enabled)
+				// Past the first or last page, the scroll view springs back to it.
+				var position = scrollView.transform.localPosition;
+				var pages = scrollView.GetComponentsInChildren<UIButton>().Select(b => 0f - b.transform.localPosition.x).ToArray();
+				var inside = Mathf.Clamp(position.x, pages.Min(), pages.Max());
+				if ((spring == null || !spring.enabled) && inside != position.x)
+					SpringPanel.Begin(scrollView.gameObject, new Vector3(inside, position.y, position.z), 13f);
+				else if (spring == null || !spring.enabled)
 					scrollView.onStoppedMoving?.Invoke();
 				Engine.Frame();
 				break;
@@ -86,12 +94,13 @@ public static class Launcher
 		return Screen();
 	}
 
-	// The buttons that take a press: active, collider on, and not inside a closed popup.
+	// The buttons that take a press: active, collider on, not inside a closed popup nor covered by an open one.
 	static Click[] Buttons()
 	{
+		var cover = Engine.Objects.Select(o => o.GetComponent<Popup>()).FirstOrDefault(p => p != null && p.covers && p.open());
 		return Engine.Objects.Select(o => o.GetComponent<Click>())
 			.Where(c => c != null && (c.GetComponent<BoxCollider>() == null || c.GetComponent<BoxCollider>().enabled)
-				&& Shown(c.transform)).ToArray();
+				&& Shown(c.transform) && (cover == null || cover.GetComponentsInChildren<Click>().Contains(c))).ToArray();
 	}
 
 	static bool Shown(Transform t)

@@ -213,6 +213,7 @@ public static class Scenes
 		Button("ClosePayTable", table.transform, payInfo, "CloseBtn");
 
 		var mini = Popup("MiniGamePanel", camera, true, () => machine.miniGamePanel.localPosition.y == 0);
+		mini.GetComponent<Popup>().covers = true;
 		var wheel = Add<GambleWheel>("Wheel", mini.transform);
 		wheel.stakeLabel = Label("Stake", wheel.transform);
 		wheel.resultLabel = Label("Landed", wheel.transform);

@@ -57,6 +57,8 @@ public class BonusTests
 		Play.Machine(seed: 1);
 		var screen = Gamble();
 		Assert.Contains("MiniGamePanel", Play.Line(screen, "open"));
+		Assert.Equal("buttons: Red, Black, Collect", Play.Line(screen, "buttons"));
+		Assert.Equal("no button Spin", Play.Do("click Spin"));
 		Assert.Contains("Stake: 40\n", screen);
 		Assert.Equal(9980, MachineTests.Money(screen));
 		Assert.Contains("Stake: 80\n", Play.Do("click Red"));
@@ -65,7 +67,6 @@ public class BonusTests
 		Assert.Equal(9980 + 80, MachineTests.Money(screen));
 
 		Gamble();
-		Assert.Equal(10040, MachineTests.Money(Play.Do("click Spin", "wait 3")));
 		for (int stake = 80; (screen = Play.Do("click Red")).Contains("Landed: red"); stake *= 2)
 			Assert.Contains("Stake: " + stake.ToString("#,##0") + "\n", screen);
 		Assert.DoesNotContain("MiniGamePanel", Play.Line(screen, "open"));

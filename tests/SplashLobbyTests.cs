@@ -93,6 +93,7 @@ public class LobbyTests
 		Lobby();
 		Assert.Contains("Pager: x 0\n", Play.Do("click Prev", "wait 2"));
 		Assert.Contains("Pager: x -656\n", Play.Do("click Next", "click Next", "click Next", "wait 2"));
+		Assert.Contains("Pager: x -656\n", Play.Do("drag -100", "wait 2"));
 		Assert.Contains("Pager: x -328\n", Play.Do("drag 200", "wait 2"));
 		Play.Do("quit");
 		Assert.Contains("Pager: x -328\n", Lobby(Play.DataFolder));
