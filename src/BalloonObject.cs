@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// A bonus balloon: rises from below the reels, pays a few per-line bets when popped.
+/// <summary>
+/// A bonus balloon: rises from below the reels, pays a few per-line bets when popped.
+/// </summary>
 public class BalloonObject : MonoBehaviour {
 
 	float speed = 150f;

@@ -1,7 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-// One of ScatterBonus's five bottles; bottle i holds multiplier bonusScore[i].
+/// <summary>
+/// One of ScatterBonus's five bottles; bottle i holds multiplier bonusScore[i].
+/// </summary>
 public class Bottle : MonoBehaviour {
 
 	public int index;			// 0..4, its place in ScatterBonus._bottle

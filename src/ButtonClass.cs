@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Plain holder on each bottom button; it has no logic.
+/// <summary>
+/// Plain holder on each bottom button; it has no logic.
+/// </summary>
 public class ButtonClass : MonoBehaviour {
 
 	public UISprite uiSprite;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Red or black: a right pick doubles the stake, a wrong one loses it.
+/// <summary>
+/// Red or black: a right pick doubles the stake, a wrong one loses it.
+/// </summary>
 public class GambleWheel : MonoBehaviour {
 
 	public SlotMachine slotMachine;

@@ -1,23 +1,26 @@
-// Pays, paylines and bet steps of a machine; stage 0 normal, 1 medium, 2 hard.
+/// <summary>
+/// Pays, paylines and bet steps of a machine; stage 0 normal, 1 medium, 2 hard.
+/// </summary>
 public class PayData {
 
 	public int totalSymbols = 13;
 	public int scatterIndex = 11;
 	public int wildIndex = 12;
 
-	// table[symbol, c]: pay for c+1 symbols on a line, in line units (times the per-line bet).
+	// table[symbol, c]: pay for c+1 symbols on a line, in line units (times the per-line bet); the
+	// symbols of one of MakeArray's bands share their row.
 	public int[,] table = new int[,] {
 		{0, 0, 20, 60, 200},
 		{0, 0, 20, 60, 200},
-		{0, 0, 20, 80, 250},
-		{0, 0, 20, 80, 250},
+		{0, 0, 20, 60, 200},
+		{0, 0, 20, 60, 200},
 		{0, 0, 40, 100, 300},
 		{0, 0, 40, 100, 300},
 		{0, 0, 50, 150, 400},
 		{0, 0, 50, 150, 400},
 		{0, 0, 80, 200, 600},
 		{0, 0, 100, 300, 800},
-		{0, 0, 120, 400, 1000},
+		{0, 0, 100, 300, 800},
 		{0, 5, 20, 100, 500},		// scatter
 		{0, 20, 100, 500, 2000}		// wild
 	};

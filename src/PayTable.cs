@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// One PayItem per symbol: its sprite and what it pays for 5, 4, 3 (and 2) on a line.
+/// <summary>
+/// One PayItem per symbol: its sprite and what it pays for 5, 4, 3 (and 2) on a line.
+/// </summary>
 public class PayTable : MonoBehaviour {
 
 	public string[] sprites;

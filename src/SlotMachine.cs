@@ -1976,7 +1976,9 @@ public class SlotMachine : MonoBehaviour {
 	IEnumerator DelayAutoSpin()
 	{
 		yield return new WaitForSeconds(1.0f);
+		ButtonSpriteSet(3, 0, 1, "stop1", 1, true, 1);
 		isAuto = true;
+		StartCoroutine("_autoWaiting");
 		Spin();
 	}
 

@@ -122,9 +122,10 @@ public class MachineTests
 		var machine = Play.Machine();
 		Play.Do("hold Spin", "wait 0.9");
 		Assert.False(machine.isAuto);
-		Play.Do("wait 0.2");
-		Assert.True(machine.isAuto);
+		Assert.Contains("Auto(stop1)", Play.Do("wait 0.2"));
 		Assert.Equal(9980, GlobalVarManager.instance.GetCoinValue());
+		Play.Do("wait 10");
+		Assert.True((int)Play.Get(machine, "winCount") + (int)Play.Get(machine, "loseCount") > 1);
 	}
 
 	[Fact]
