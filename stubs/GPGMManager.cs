@@ -5,17 +5,10 @@ public class GPGMManager : MonoBehaviour {
 
 	public static GPGMManager _instance;
 	public System.Action _callback;
-	public bool isSignedIn;
 
 	void Awake()
 	{
 		_instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
 	}
 
 	public void GoogleLogin()
@@ -31,7 +24,6 @@ public class GPGMManager : MonoBehaviour {
 	void Login(string service)
 	{
 		Debug.Log("GPGMManager: " + service + " sign-in");
-		isSignedIn = true;
 		if (_callback != null)
 			_callback();
 	}

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BonusTests
+public class BonusTests : PlayTests
 {
 	const string Scatters = "11 1 11 3 11/5 6 7 8 9/10 0 1 2 3";
 

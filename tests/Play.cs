@@ -7,6 +7,17 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+// Each test ends the game and removes the data folder it made.
+public abstract class PlayTests : IDisposable
+{
+	public virtual void Dispose()
+	{
+		Engine.Reset();
+		if (Directory.Exists(Play.DataFolder))
+			Directory.Delete(Play.DataFolder, true);
+	}
+}
+
 // Launches the game as the start does, each time in a data folder of its own, and runs the
 // start's commands.
 static class Play
@@ -16,7 +27,7 @@ static class Play
 	public static string Launch(int seed = 1, string folder = null)
 	{
 		Console.SetError(TextWriter.Null);
-		DataFolder = folder ?? Path.Combine(Path.GetTempPath(), "slot-tests", Guid.NewGuid().ToString("N"));
+		DataFolder = folder ?? Path.Combine(Path.GetTempPath(), "slot-tests-" + Guid.NewGuid().ToString("N"));
 		Application.dataPath = Path.Combine(DataFolder, "EVT_GAME_5_Data");
 		return Launcher.Launch(seed);
 	}

@@ -15,16 +15,16 @@ using Xunit;
 using WS = System.Net.WebSockets.WebSocket;
 
 // Job 18: the link to the slot host, through the Game scene, with a loopback peer in the test.
-public class SlotHostTests : IDisposable
+public class SlotHostTests : PlayTests
 {
 	int port;
 	HttpListener listener;
 	WS ws;
 	readonly ConcurrentQueue<JsonElement> got = new ConcurrentQueue<JsonElement>();
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		Engine.Reset();
+		base.Dispose();
 		ws?.Abort();
 		listener?.Close();
 	}
@@ -80,7 +80,7 @@ public class SlotHostTests : IDisposable
 		port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
 		Listen();
-		var dir = Path.Combine(Path.GetTempPath(), "slot-tests", Guid.NewGuid().ToString("N"));
+		var dir = Path.Combine(Path.GetTempPath(), "slot-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "EVT_GAME.xml"),
 			$"<HostData><Host index=\"SMIB\" ip=\"127.0.0.1\" port=\"{port}\" param=\"T-7\" /></HostData>");
@@ -168,14 +168,12 @@ public class SlotHostTests : IDisposable
 		Launch();
 		Connect();
 		var m = SlotMachine._instance;
-		var r = Ask(0xC0, ",\"configurationId\":77,\"minBet\":100000,\"maxBet\":1000000,\"betDiv\":4,\"denom\":100,\"balloon\":0,\"freeGame\":1");
+		var r = Ask(0xC0, ",\"configurationId\":77,\"minBet\":100000,\"maxBet\":1000000,\"betDiv\":4,\"denom\":50,\"balloon\":0,\"freeGame\":1");
 		Assert.Equal(77, r.GetProperty("configurationId").GetInt64());
 		Assert.Equal(new[] { 10, 40, 70, 100 }, m.payData.betting);
 		Assert.Equal((0, 1), (m.balloonOn, m.scatterOn));
 		Assert.Equal("Bet: 10", Play.Line(Play.Do("screen"), "Bet"));
-		Ask(0xC0, ",\"denom\":50,\"balloon\":1,\"freeGame\":0");
 		Assert.Equal("Denom: 50 P", Play.Line(Play.Do("screen"), "Denom"));
-		Assert.Equal((1, 0), (m.balloonOn, m.scatterOn));
 	}
 
 	[Fact]

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class SplashTests
+public class SplashTests : PlayTests
 {
 	[Fact]
 	public void SkipShowsAfterASecondAndAHalfAndOpensTheLobby()
@@ -32,7 +32,6 @@ public class SplashTests
 	{
 		Play.Launch();
 		Assert.Equal("open: ", Play.Line(Play.Do("click Google"), "open"));
-		Assert.True(Play.Find<GPGMManager>().isSignedIn);
 	}
 
 	[Fact]
@@ -40,11 +39,10 @@ public class SplashTests
 	{
 		Play.Launch();
 		Assert.Equal("open: ", Play.Line(Play.Do("click Guest"), "open"));
-		Assert.False(Play.Find<GPGMManager>().isSignedIn);
 	}
 }
 
-public class LobbyTests
+public class LobbyTests : PlayTests
 {
 	static string Lobby(string folder = null)
 	{

@@ -35,12 +35,9 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
-		public float width;
-
-		public void SetWidth(float start, float end) { width = start; }
-		public void SetVertexCount(int count) { positions = new Vector3[count]; }
-		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		public void SetWidth(float start, float end) { }
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public class Texture : Object { }
@@ -68,9 +65,8 @@ namespace UnityEngine
 
 	public class WWW
 	{
-		public readonly string url;
 		public AssetBundle assetBundle;
 
-		public WWW(string url) { this.url = url; }
+		public WWW(string url) { }
 	}
 }

@@ -223,12 +223,9 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int sleepTimeout;
-		public static int width = 1920, height = 1200;
 
 		public static void SetResolution(int w, int h, bool fullscreen)
 		{
-			width = w;
-			height = h;
 		}
 	}
 
@@ -270,12 +267,10 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, all.Select(p => p.Key + "\t" + p.Value));
 		}
 
-		public static bool HasKey(string key) { return Read().ContainsKey(key); }
 		public static string GetString(string key, string defaultValue = "") { return Read().TryGetValue(key, out var v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Write(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key, null), out var v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { Write(key, value.ToString()); }
-		public static void Save() { }
 	}
 
 	// Assets the start registered; text files under Resources as TextAsset; any other path gives

@@ -23,7 +23,6 @@ namespace UnityEngine
 			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object other ? this == other : o == null && IsDead; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
@@ -75,7 +74,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return isActive; } }
 		public bool activeInHierarchy { get { return isActive && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool active { get { return activeInHierarchy; } }
 
 		public void SetActive(bool value)
 		{
@@ -95,20 +94,20 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class
+		public T[] GetComponentsInChildren<T>() where T : class
 		{
 			var found = new List<T>();
-			Collect(transform, found, includeInactive);
+			Collect(transform, found);
 			return found.ToArray();
 		}
 
-		static void Collect<T>(Transform t, List<T> found, bool includeInactive) where T : class
+		static void Collect<T>(Transform t, List<T> found) where T : class
 		{
-			if (!includeInactive && !t.gameObject.activeSelf)
+			if (!t.gameObject.activeSelf)
 				return;
 			found.AddRange(t.gameObject.components.OfType<T>());
 			foreach (var child in t.children)
-				Collect(child, found, includeInactive);
+				Collect(child, found);
 		}
 
 		// Calls the named method, public or private, on every behaviour of this object.
@@ -142,7 +141,7 @@ namespace UnityEngine
 		internal override bool IsDead { get { return destroyed || gameObject.destroyed; } }
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
 	}
 
 	public class Transform : Component
@@ -165,8 +164,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parent == null ? this : parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		// Finds a child by name, inactive ones too; "a/b" walks down the path.
 		public Transform FindChild(string name)
