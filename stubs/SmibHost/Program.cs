@@ -1,4 +1,4 @@
-// Stands in for the venue's slot host (SMIB): serves ws://127.0.0.1:PORT/game, sends each typed JSON line to the game, prints what the game sends.
+// Stands in for the venue's slot host (SMIB): serves ws://127.0.0.1:PORT/game, takes each game link as it comes, sends each typed JSON line to the link that came last, prints what the games send.
 using System;
 using System.IO;
 using System.Net;
