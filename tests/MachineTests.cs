@@ -162,7 +162,7 @@ public class MachineTests : PlayTests
 	[Fact]
 	public void TheTileAnimationsAndSceneEffectsRun()
 	{
-		var machine = Play.Machine();
+		Play.Machine();
 		Play.NextWindow(Win);
 		Play.Do("click Spin", "wait 3.5");
 		var tile = Play.Reels()[0].items[3];
