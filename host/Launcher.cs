@@ -70,13 +70,14 @@ public static class Launcher
 				scrollView.transform.localPosition += Vector3.right * number;
 				scrollView.onMomentumMove?.Invoke();
 				var spring = scrollView.GetComponent<SpringPanel>();
+				var stopped = spring == null || !spring.enabled;
 				// Past the first or last page, the scroll view springs back to it.
 				var position = scrollView.transform.localPosition;
 				var pages = scrollView.GetComponentsInChildren<UIButton>().Select(b => 0f - b.transform.localPosition.x).ToArray();
 				var inside = Mathf.Clamp(position.x, pages.Min(), pages.Max());
-				if ((spring == null || !spring.enabled) && inside != position.x)
+				if (stopped && inside != position.x)
 					SpringPanel.Begin(scrollView.gameObject, new Vector3(inside, position.y, position.z), 13f);
-				else if (spring == null || !spring.enabled)
+				else if (stopped)
 					scrollView.onStoppedMoving?.Invoke();
 				Engine.Frame();
 				break;
@@ -98,9 +99,10 @@ public static class Launcher
 	static Click[] Buttons()
 	{
 		var cover = Engine.Objects.Select(o => o.GetComponent<Popup>()).FirstOrDefault(p => p != null && p.covers && p.open());
+		var covered = cover?.GetComponentsInChildren<Click>();
 		return Engine.Objects.Select(o => o.GetComponent<Click>())
 			.Where(c => c != null && (c.GetComponent<BoxCollider>() == null || c.GetComponent<BoxCollider>().enabled)
-				&& Shown(c.transform) && (cover == null || cover.GetComponentsInChildren<Click>().Contains(c))).ToArray();
+				&& Shown(c.transform) && (covered == null || covered.Contains(c))).ToArray();
 	}
 
 	static bool Shown(Transform t)
