@@ -95,7 +95,7 @@ public class LoadAnimationImage :MonoBehaviour {
 			yield break;
 		}
 		yield return StartCoroutine(request);
-		Texture2D prefab = request.GetAsset<Texture2D>();
+		GameObject prefab = request.GetAsset<GameObject>();
 		
 		Debug.Log(prefab.name);
 	}

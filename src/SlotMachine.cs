@@ -479,9 +479,10 @@ public class SlotMachine : MonoBehaviour {
 	// 3 리그 보상금 표시
 	public void PlusResultMoney(int val, float second)
 	{
-		// Pays out and zeroes the win label. The tween uses the "result" id and ends with the
-		// payout sound.
+		// Pays out and zeroes the win label and the balloon total, which every caller pays with it.
+		// The tween uses the "result" id and ends with the payout sound.
 		SetResultMoney(money + val, true, second);
+		balloonScore = 0;
 
 		SetWin(0);
 	}
@@ -975,6 +976,8 @@ public class SlotMachine : MonoBehaviour {
 			if (!bonusMode)
 			{
 				scatterPlayMaxCount = 0;
+				// The triggering win is paid with the free round that the next press starts.
+				bonusModeScore = bonusModeScore + totalScore * bet;
 				//플레이 화면을 바꾸는 작업 진행
 				scatterPlayCount = 0;
 				totalFreeSpins += ScatterFreeSpinCount; // scatter 기본 지급 스핀
@@ -1353,10 +1356,9 @@ public class SlotMachine : MonoBehaviour {
 
 		winaniSkip = false;
 
-		int prevScore = bonusModeScore;
-		// Adds the round's win times the per-line bet times the multiplier index to the free-round
-		// total, and the label counts from the old total to the new one.
-		bonusModeScore = bonusModeScore + totalScore * bet*scatterBonusScore;
+		// FindMatch has already added the round's win (with its multiplier) times the per-line bet
+		// to the free-round total, and the label counts from the old total to the new one.
+		int prevScore = bonusModeScore - totalScore * bet;
 
 		coinIEnumrator = WinScoreAnimation(prevScore, bonusModeScore);
 		StartCoroutine(coinIEnumrator);
@@ -1380,6 +1382,8 @@ public class SlotMachine : MonoBehaviour {
 
 			PlusResultMoney(bonusModeScore + balloonScore, 3.0f);	// FreeGame 수익금 적용
 			bonusModeScore = 0;
+			// The round holds this win, so the collect press that follows pays nothing again.
+			totalScore = 0;
 		}
 
 		 
@@ -2202,7 +2206,7 @@ public void PressSpin()
 
 	public void SetMaxBet()
 	{
-		if (isInput)
+		if (isInput && stateCount != 2)
 		{
 			betIndex = payData.betting.Length - 1;
 			SetBet();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SocketAck : MonoBehaviour {
+public class SocketAck {
 	public string address;
 	public int packetId;
 	public string sendData;

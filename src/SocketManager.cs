@@ -272,7 +272,7 @@ public class SocketManager : MonoBehaviour {
 
 							for(int i=1; i<pro.betDiv-1; i++)
 							{
-								SlotMachine._instance.payData.betting[i] = (int)gg*i+(int)min;
+								SlotMachine._instance.payData.betting[i] = (int)(gg*i)+(int)min;
 							}
 						}
 

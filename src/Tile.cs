@@ -190,7 +190,7 @@ public class Tile : MonoBehaviour {
 	public void DisplayAnimation(bool _long = false)
 	{
 		prevBet = slotMachine.GetTotalBetPerline();
-		longState = true;
+		longState = _long;
         if(!play)
         {
         	play = true;

@@ -22,6 +22,7 @@ public class BonusTests : PlayTests
 		screen = Play.Do("wait 5");
 		var multiplier = new[] { 1, 2, 3, 5, 10 }[(int)Play.Get(machine, "scatterBonusScore")];
 		Assert.Contains("BottleMultiplier: x" + multiplier + "\n", screen);
+		Assert.Equal(machine.payData.table[11, 2] + 40 * multiplier, Play.Get(machine, "bonusModeScore"));
 		Assert.Contains("ScatterBonus", Play.Line(screen, "open"));
 		var marked = Play.Reels()[0].items[3]._scatterBonus;
 		Assert.Equal("multiplier_x" + multiplier, marked.spriteName);
@@ -41,6 +42,19 @@ public class BonusTests : PlayTests
 		Assert.Contains("FreeGamesResult", Play.Line(screen, "open"));
 		Assert.Equal(9980 + total, MachineTests.Money(screen));
 		Assert.Contains("BetPlus", screen);
+	}
+
+	[Fact]
+	public void ALastFreeGameThatWinsIsPaidOnceWithItsRound()
+	{
+		var machine = Play.Machine();
+		Play.NextWindow(Scatters);
+		Play.Do("click Spin", "wait 3.5");
+		Play.Set(machine, "totalFreeSpins", 1);
+		Play.NextWindow(MachineTests.Win);
+		var screen = Play.Do("click Spin", "wait 8", "click Spin", "wait 4");
+		Assert.Contains("FreeGamesResult", Play.Line(screen, "open"));
+		Assert.Equal(9980 + machine.payData.table[11, 2] + 40, MachineTests.Money(screen));
 	}
 
 	// Wins 40, collects it and stakes it on the wheel.
@@ -88,5 +102,9 @@ public class BonusTests : PlayTests
 		Assert.InRange(popped, 1, 5);
 		screen = Play.Do("wait 3", "click Spin", "wait 0.5");
 		Assert.Equal(10000 + popped, MachineTests.Money(screen));
+		Play.NextWindow(MachineTests.Loss);
+		screen = Play.Do("click Spin", "wait 3.5");
+		Assert.Contains("Spin(spin)", screen);
+		Assert.Equal(9980 + popped, MachineTests.Money(screen));
 	}
 }

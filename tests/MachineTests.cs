@@ -30,7 +30,7 @@ public class MachineTests : PlayTests
 		Assert.True(LinePathGroup._instance._path.enabled);
 		Assert.Equal("1", ((UISprite)Play.Get(Play.Reels()[2].items[3], "choice")).spriteName);
 		Assert.Contains("WinAmount: 40\n", Play.Do("wait 4"));
-		screen = Play.Do("click Spin", "wait 0.5");
+		screen = Play.Do("click MaxBet", "click Spin", "wait 0.5");
 		Assert.Equal(10020, Money(screen));
 		Assert.Contains("Spin(spin)", screen);
 	}

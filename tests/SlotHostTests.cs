@@ -168,9 +168,9 @@ public class SlotHostTests : PlayTests
 		Launch();
 		Connect();
 		var m = SlotMachine._instance;
-		var r = Ask(0xC0, ",\"configurationId\":77,\"minBet\":100000,\"maxBet\":1000000,\"betDiv\":4,\"denom\":50,\"balloon\":0,\"freeGame\":1");
+		var r = Ask(0xC0, ",\"configurationId\":77,\"minBet\":100000,\"maxBet\":1000000,\"betDiv\":5,\"denom\":50,\"balloon\":0,\"freeGame\":1");
 		Assert.Equal(77, r.GetProperty("configurationId").GetInt64());
-		Assert.Equal(new[] { 10, 40, 70, 100 }, m.payData.betting);
+		Assert.Equal(new[] { 10, 32, 55, 77, 100 }, m.payData.betting);
 		Assert.Equal((0, 1), (m.balloonOn, m.scatterOn));
 		Assert.Equal("Bet: 10", Play.Line(Play.Do("screen"), "Bet"));
 		Assert.Equal("Denom: 50 P", Play.Line(Play.Do("screen"), "Denom"));
