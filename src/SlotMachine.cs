@@ -2458,8 +2458,8 @@ public void PressSpin()
 
 	public int GetMoney()
 	{
-		// The balance including the win that has not been collected yet.
-		return money + totalScore * bet + balloonScore;
+		// The balance including the win that has not been collected yet (shown until collect).
+		return money + (stateCount == 2 ? totalScore * bet : 0) + balloonScore;
 	}
 
 	public void InitBet()

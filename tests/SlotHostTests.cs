@@ -160,6 +160,12 @@ public class SlotHostTests : PlayTests
 		Assert.Equal("Money: 500", Play.Line(Play.Do("screen"), "Money"));
 		Assert.Equal(500000, Ask(0x72, ",\"transferType\":1,\"amount\":600000").GetProperty("amount").GetInt64());
 		Assert.Equal(1234, Ask(0x72, ",\"transferType\":1,\"amount\":1234").GetProperty("amount").GetInt64());
+		// A win counts towards the balance once, before and after it is collected.
+		Play.NextWindow(MachineTests.Win);
+		Play.Do("click Spin", "wait 3.5");
+		Assert.Equal(520000, Ask(0x72, ",\"transferType\":1,\"amount\":600000").GetProperty("amount").GetInt64());
+		Play.Do("click Spin", "wait 0.5");
+		Assert.Equal(520000, Ask(0x72, ",\"transferType\":1,\"amount\":600000").GetProperty("amount").GetInt64());
 	}
 
 	[Fact]
