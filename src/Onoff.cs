@@ -9,7 +9,7 @@ public class Onoff : MonoBehaviour {
 	{
 		// Stopping the running blink first keeps a single loop toggling target. It starts visible
 		// and flips every 0.5 s.
-		base.StopCoroutine("_startOnoff");
+		StopCoroutine("_startOnoff");
 		flag = true;
 		target.enabled = flag;
 		StartCoroutine("_startOnoff");

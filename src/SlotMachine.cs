@@ -428,7 +428,7 @@ public class SlotMachine : MonoBehaviour {
 		
 
 		if (isFx)
-			TweenMoney(money, global::Holoville.HOTween.EaseType.EaseOutQuad, second);
+			TweenMoney(money, EaseType.EaseOutQuad, second);
 		else
 			moneyLabel.text = val.ToString("#,##0");
 	}
@@ -454,7 +454,7 @@ public class SlotMachine : MonoBehaviour {
 	}
 
 	// 보유금 표시 라벨 설정: 애니메이션 지원
-	void TweenMoney(int val, global::Holoville.HOTween.EaseType easeType, float second = 3f)
+	void TweenMoney(int val, EaseType easeType, float second = 3f)
 	{
 		// HOTween drives the public tweenMoney field by name, so the field must stay public and
 		// keep this exact name.
@@ -495,12 +495,12 @@ public class SlotMachine : MonoBehaviour {
 		money = val;
 
 		if (isFx)
-			TweenResultMoney(money, global::Holoville.HOTween.EaseType.EaseOutQuad, second);
+			TweenResultMoney(money, EaseType.EaseOutQuad, second);
 		else
 			moneyLabel.text = val.ToString("#,##0");
 	}
 
-	void TweenResultMoney(int val, global::Holoville.HOTween.EaseType easeType, float second)
+	void TweenResultMoney(int val, EaseType easeType, float second)
 	{
 		TweenParms parms = new TweenParms().Prop("tweenMoney", val).
 											Ease(easeType).
@@ -1878,7 +1878,7 @@ public class SlotMachine : MonoBehaviour {
 	{
 		spinLightTransform.localPosition = new Vector3(-160, 0, 0);
 		
-		TweenParms parms = new TweenParms().Prop("localPosition", new Vector3(160, 0, 0)).Ease(global::Holoville.HOTween.EaseType.Linear);
+		TweenParms parms = new TweenParms().Prop("localPosition", new Vector3(160, 0, 0)).Ease(EaseType.Linear);
 		HOTween.To(spinLightTransform, 0.4f, parms);
 	}
 	
@@ -2097,7 +2097,7 @@ public void PressSpin()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			this.QuitGame(0, null);
+			QuitGame();
 		}
 	}
 
@@ -2278,21 +2278,21 @@ public void PressSpin()
 				float value = Random.Range(0.0f, 1.0f);
 				int rand;
 				if (value < 0.44f)
-					rand = UnityEngine.Random.Range(0, 4);
+					rand = Random.Range(0, 4);
 				else if (value < 0.64f)
-					rand = UnityEngine.Random.Range(4, 6);
+					rand = Random.Range(4, 6);
 				else if (value < 0.79f)
-					rand = UnityEngine.Random.Range(6, 8);
+					rand = Random.Range(6, 8);
 				else if (value < 0.88f)
 					rand = 8;
 				else if (value < 0.95f)
-					rand = UnityEngine.Random.Range(9, 11);
+					rand = Random.Range(9, 11);
 				else if (value < 0.98f)
 					rand = 11;
 				else if (value < 1f)
 					rand = 12;
 				else
-					rand = UnityEngine.Random.Range(0, 6);
+					rand = Random.Range(0, 6);
 
 				bool same = false;
 				for (int j = 0; j < count; j++)
@@ -2404,13 +2404,13 @@ public void PressSpin()
 	{
 		// Spawns 3 to 6 balloons with short random gaps. For 4 balloons each gap is between 0.04
 		// and 0.2 s.
-		int bCount = UnityEngine.Random.Range(3, 7);
+		int bCount = Random.Range(3, 7);
 		for (int i = 0; i < bCount; i++)
 		{
 			GameObject obj = NGUITools.AddChild(gameObject, _balloonPrefab);
 			BalloonObject balloon = obj.GetComponent<BalloonObject>();
 			balloon.Init();
-			yield return new WaitForSeconds(UnityEngine.Random.Range((bCount * 0.01f), (bCount * 0.05f)));
+			yield return new WaitForSeconds(Random.Range((bCount * 0.01f), (bCount * 0.05f)));
 		}
 
 		yield return null;

@@ -66,7 +66,7 @@ public class Tile : MonoBehaviour {
 		
 	}
 
-	public UnityEngine.GameObject _scoreGroup;
+	public GameObject _scoreGroup;
 	public UILabel _score;
 	public UISprite _scoreRect;
 
@@ -121,7 +121,7 @@ public class Tile : MonoBehaviour {
 		}
 		else
 		{
-			_scoreRect.spriteName =2.ToString();
+			_scoreRect.spriteName ="2";
 		}
 		
 		_score.text = (slotMachine.payData.table[type, count]*prevBet).ToString();
@@ -144,7 +144,7 @@ public class Tile : MonoBehaviour {
 		}
 		else
 		{
-			choice.spriteName =  2.ToString();
+			choice.spriteName =  "2";
 		}
 		SetChoice();
 	}
