@@ -100,14 +100,14 @@ public class SocketManager : MonoBehaviour {
 
 
 		Application.runInBackground = true;
-		string localhost = Xml_load();
+		string url = Xml_load();
 
 
 		SlotMachine._instance.localID = param;
 		SlotMachine._instance._lblID.text = "Loc. " + param;
 
 		_loc.text = "Loc. " + param;
-		_sock = new WebSocket(new Uri(localhost));
+		_sock = new WebSocket(new Uri(url));
 		Debug.Log( _sock.GetIsConnected() );
 		yield return StartCoroutine (_sock.Connect ());
 
@@ -265,14 +265,14 @@ public class SocketManager : MonoBehaviour {
 
 							float min = (pro.minBet * 0.01f)/denom;
 							float max = (pro.maxBet * 0.01f)/denom;
-							float gg = (max - min)/(pro.betDiv-1);
+							float step = (max - min)/(pro.betDiv-1);
 							
 							SlotMachine._instance.payData.betting[0] = (int)min;
 							SlotMachine._instance.payData.betting[pro.betDiv-1] = (int)max;
 
 							for(int i=1; i<pro.betDiv-1; i++)
 							{
-								SlotMachine._instance.payData.betting[i] = (int)(gg*i)+(int)min;
+								SlotMachine._instance.payData.betting[i] = (int)(step*i)+(int)min;
 							}
 						}
 
@@ -528,9 +528,9 @@ public class SocketManager : MonoBehaviour {
 			}
 		}
 
-		string localhost = "ws://"+ip+":"+port+"/game";
+		string url = "ws://"+ip+":"+port+"/game";
 
-		return localhost;
+		return url;
 		
 		
 		
