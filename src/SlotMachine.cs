@@ -91,7 +91,7 @@ public class SlotMachine : MonoBehaviour {
 
 	int totalFreeSpins;
 
-	int scatterBonusScore;
+	int scatterBonusIndex;
 
 	int money = 10000;
 	int lanes = 20;
@@ -720,14 +720,14 @@ public class SlotMachine : MonoBehaviour {
 	{
 		totalScatter = 0;
 
-		scatterBonusScore = 0;
+		scatterBonusIndex = 0;
 
 		// Only free spins draw a multiplier index. It is 0..4 because the int max is exclusive,
 		// and it picks from bonusScore, so it gives x1, x2, x3, x5 or x10. Paid spins always use
 		// index 0 (x1).
 		if (totalFreeSpins > 0)
 		{
-			scatterBonusScore = Random.Range(0, 5); // 배수 0~4
+			scatterBonusIndex = Random.Range(0, 5); // 배수 0~4
 		}
 
 		for (int i = 0; i < totalLine; i++)
@@ -868,7 +868,7 @@ public class SlotMachine : MonoBehaviour {
 				{
 					// The free-spin multiplier applies to each line. For example, a line paying 40
 					// with index 3 adds 40 * 5 = 200.
-					totalScore += score * bonusScore[scatterBonusScore];
+					totalScore += score * bonusScore[scatterBonusIndex];
 					bingoList.Add(line);
 					typeList.Add(type);
 					// Stores the symbol count on the line, which is one more than count. The
@@ -903,10 +903,10 @@ public class SlotMachine : MonoBehaviour {
 			
 			// 100 is the marker for the scatter win and is never a payline index (0..19).
 			bingoList.Add(100);
-			totalScore += score * bonusScore[scatterBonusScore];
+			totalScore += score * bonusScore[scatterBonusIndex];
 					  
 
-			Debug.Log("SCATTERBONUS = " + scatterBonusScore + "SCORE = " + score * bonusScore[scatterBonusScore]);
+			Debug.Log("SCATTERBONUS = " + scatterBonusIndex + "SCORE = " + score * bonusScore[scatterBonusIndex]);
 		}
 
 		if (bingoList.Count > 0)
@@ -1044,9 +1044,9 @@ public class SlotMachine : MonoBehaviour {
 
 		for (int i = 0; i < bingoList.Count; i++)
 		{
-			int idx0 = bingoList[i];
+			int payline = bingoList[i];
 
-			if (idx0 == 100)  // Scatter 일 경우
+			if (payline == 100)  // Scatter 일 경우
 			{
 				Debug.Log("SCATTER");
 				continue;
@@ -1058,9 +1058,9 @@ public class SlotMachine : MonoBehaviour {
 			string msg = type + " : " + count + " = ";
 			for (int j = 0; j < count; j++)
 			{
-				int idx1 = payData.line[idx0, j];
+				int row = payData.line[payline, j];
 
-				msg += "(" + j + "," + idx1 + "), ";
+				msg += "(" + j + "," + row + "), ";
 			}
 
 			Debug.Log(msg);
@@ -1141,27 +1141,27 @@ public class SlotMachine : MonoBehaviour {
 
 			int soundIndex = 3;
 
-			int idx0 = bingoList[idx];
+			int payline = bingoList[idx];
 
             
 
-			if (idx0 != 100)    // 일반 배수 클 경우 
+			if (payline != 100)    // 일반 배수 클 경우 
 			{
 				int type = typeList[idx];
 				int count = countList[idx];
 
-				for (int idx1 = 0; idx1 < count; idx1++)
+				for (int reel = 0; reel < count; reel++)
 				{
-					int pos = payData.line[idx0, idx1];
+					int pos = payData.line[payline, reel];
 
 					// Line rows are relative to the window, so +2 maps them onto strip rows 2..4.
-					Tile choiceTile = lineList[idx1].items[pos + 2];
-					if (idx1 == 0)
+					Tile choiceTile = lineList[reel].items[pos + 2];
+					if (reel == 0)
 					{						
-						choiceTile.ShowScore(idx0, count - 1, type);
+						choiceTile.ShowScore(payline, count - 1, type);
 					}
-					choiceTile.ShowChoice(idx0);
-                    LinePathGroup._instance.ShowLinePath(idx0, true);
+					choiceTile.ShowChoice(payline);
+                    LinePathGroup._instance.ShowLinePath(payline, true);
 					
 					selectTile.Add(choiceTile);
 
@@ -1216,11 +1216,11 @@ public class SlotMachine : MonoBehaviour {
                         {
                             if (!first)
                             {
-                                choiceTile.ShowScore(idx0, totalScatter-1, type);
+                                choiceTile.ShowScore(payline, totalScatter-1, type);
                                 first = true;
                             }
-                            LinePathGroup._instance.ShowLinePath(idx0, false);
-                            choiceTile.ShowChoice(idx0);
+                            LinePathGroup._instance.ShowLinePath(payline, false);
+                            choiceTile.ShowChoice(payline);
                             selectTile.Add(choiceTile);
                         }
                     }
@@ -1306,7 +1306,7 @@ public class SlotMachine : MonoBehaviour {
 		obj.transform.localPosition = new Vector3(0, 220, 0);
 		ScatterBonus sb = obj.GetComponent<ScatterBonus>();
 		scObj = sb;
-		sb.BottleAniamtion(scatterBonusScore);
+		sb.BottleAniamtion(scatterBonusIndex);
 
 		List<Tile> selectTile = new List<Tile>();
 
@@ -1322,20 +1322,20 @@ public class SlotMachine : MonoBehaviour {
 			yield return null;
 		}
 
-		int dum = 0;
+		int waitCount = 0;
 		ShowScatterBonus(0,2);
 
 		while (true)
 		{
 			
 			// Waits up to 10 * 0.2 s = 2 s, or not at all when the multiplier index is 0.
-			if (dum > 9)
+			if (waitCount > 9)
 				break;
 
-			if (scatterBonusScore == 0)
+			if (scatterBonusIndex == 0)
 				break;
 
-			dum++;
+			waitCount++;
 			
 			yield return new WaitForSeconds(0.2f);
 		}
@@ -1418,25 +1418,25 @@ public class SlotMachine : MonoBehaviour {
 
 			int idx = highlightCounter % bingoList.Count;
 
-			int idx0 = bingoList[idx];
+			int payline = bingoList[idx];
 			
-			if (idx0 != 100)    // 일반 배수 클 경우 
+			if (payline != 100)    // 일반 배수 클 경우 
 			{
 				int type = typeList[idx];
 				int count = countList[idx];
 
-				for (int idx1 = 0; idx1 < count; idx1++)
+				for (int reel = 0; reel < count; reel++)
 				{
-					int pos = payData.line[idx0, idx1];
+					int pos = payData.line[payline, reel];
 
-					Tile choiceTile = lineList[idx1].items[pos + 2];
-					if (idx1 == 0)
+					Tile choiceTile = lineList[reel].items[pos + 2];
+					if (reel == 0)
 					{
 						
-						choiceTile.ShowScore(idx0, count-1, type);
+						choiceTile.ShowScore(payline, count-1, type);
 					}
-					choiceTile.ShowChoice(idx0);
-                    LinePathGroup._instance.ShowLinePath(idx0,true);
+					choiceTile.ShowChoice(payline);
+                    LinePathGroup._instance.ShowLinePath(payline,true);
 					selectTile.Add(choiceTile);
 				}
                 if (!soundplay)
@@ -1609,14 +1609,14 @@ public class SlotMachine : MonoBehaviour {
 		{
 			int count = countList[hc];
 
-			for (int idx1 = 0; idx1 < count; idx1++)
+			for (int reel = 0; reel < count; reel++)
 			{
-				int pos = payData.line[idx, idx1];
-				Tile choiceTile = lineList[idx1 + baseX].items[pos + baseY];
-				Debug.Log(scatterBonusScore);
+				int pos = payData.line[idx, reel];
+				Tile choiceTile = lineList[reel + baseX].items[pos + baseY];
+				Debug.Log(scatterBonusIndex);
 
 				// Shows the multiplier value (x1 to x10) on each tile of the current line.
-				choiceTile.ShowScatterBonus(true, bonusScore[scatterBonusScore]);
+				choiceTile.ShowScatterBonus(true, bonusScore[scatterBonusIndex]);
 
 			}
 		}
@@ -1632,8 +1632,8 @@ public class SlotMachine : MonoBehaviour {
 					int type = tile.GetTileType();
 					if (type == scatterIndex)
 					{
-						Debug.Log(scatterBonusScore);
-						tile.ShowScatterBonus(true, bonusScore[scatterBonusScore]);
+						Debug.Log(scatterBonusIndex);
+						tile.ShowScatterBonus(true, bonusScore[scatterBonusIndex]);
 					}
 				}
 			}
@@ -1653,12 +1653,12 @@ public class SlotMachine : MonoBehaviour {
 			{
 				int count = countList[hc];
 
-				for (int idx1 = 0; idx1 < count; idx1++)
+				for (int reel = 0; reel < count; reel++)
 				{
-					int pos = payData.line[idx, idx1];
-					Tile choiceTile = lineList[idx1 + baseX].items[pos + baseY];
+					int pos = payData.line[idx, reel];
+					Tile choiceTile = lineList[reel + baseX].items[pos + baseY];
 
-					choiceTile.ShowScatterBonus(true, bonusScore[scatterBonusScore]);
+					choiceTile.ShowScatterBonus(true, bonusScore[scatterBonusIndex]);
 
 				}
 			}
@@ -1674,8 +1674,8 @@ public class SlotMachine : MonoBehaviour {
 						int type = tile.GetTileType();
 						if (type == scatterIndex)
 						{
-							Debug.Log(scatterBonusScore);
-							tile.ShowScatterBonus(true, bonusScore[scatterBonusScore]);
+							Debug.Log(scatterBonusIndex);
+							tile.ShowScatterBonus(true, bonusScore[scatterBonusIndex]);
 						}
 					}
 				}
@@ -1710,13 +1710,13 @@ public class SlotMachine : MonoBehaviour {
 					isL = true;
 				}
 
-				for (int idx1 = 0; idx1 < count; idx1++)
+				for (int reel = 0; reel < count; reel++)
 				{
-					int pos = payData.line[idx, idx1];
+					int pos = payData.line[idx, reel];
 
 
 
-					Tile tile = lineList[idx1 + baseX].items[pos + baseY];
+					Tile tile = lineList[reel + baseX].items[pos + baseY];
 
 					// Tiles already playing are only upgraded to the long animation, never
 					// restarted or shortened. A tile shared by several lines keeps its strongest
@@ -1810,14 +1810,14 @@ public class SlotMachine : MonoBehaviour {
 			// Always traces all five reels of the line, whatever the match length. It adds one
 			// point a cell to the left of the first tile and one a cell to the right of the last,
 			// so the drawn line runs past both edges.
-			for (int idx1 = 0; idx1 < 5; idx1++)
+			for (int reel = 0; reel < 5; reel++)
 			{
-				int pos = payData.line[idx, idx1];
-				Tile choiceTile = lineList[idx1 + baseX].items[pos + baseY];
+				int pos = payData.line[idx, reel];
+				Tile choiceTile = lineList[reel + baseX].items[pos + baseY];
 				Transform tr = choiceTile.transform;
 
 				Vector3 basePos = tr.localPosition + tr.parent.localPosition;
-				if (idx1 == 0)
+				if (reel == 0)
 				{
 					posList.Add(basePos + Vector3.left * cellSize.x);
 				}

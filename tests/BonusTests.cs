@@ -20,7 +20,7 @@ public class BonusTests : PlayTests
 		Assert.Contains("FreeGamesCount: 1 / 12 Free Games\n", screen);
 		Assert.Equal(9980, MachineTests.Money(screen));
 		screen = Play.Do("wait 5");
-		var multiplier = new[] { 1, 2, 3, 5, 10 }[(int)Play.Get(machine, "scatterBonusScore")];
+		var multiplier = new[] { 1, 2, 3, 5, 10 }[(int)Play.Get(machine, "scatterBonusIndex")];
 		Assert.Contains("BottleMultiplier: x" + multiplier + "\n", screen);
 		Assert.Equal(machine.payData.table[11, 2] + 40 * multiplier, Play.Get(machine, "bonusModeScore"));
 		Assert.Contains("ScatterBonus", Play.Line(screen, "open"));
