@@ -196,31 +196,30 @@ public class Line : MonoBehaviour
 			items[i].idx = j++;
 		}
 		
-		var k = 0;
-		list.Add(items[k]);	//0
-		items[k].idx = j++;
-		items[k].MoveTo(8);
+		list.Add(items[0]);	//0
+		items[0].idx = j++;
+		items[0].MoveTo(8);
 		
 		
 		
-		// The draw is from rIndex (0..3) up to it-1. One top symbol index is dropped on reels 0
-		// and 4 or once a scatter has appeared, and another while freeCount > 0. For example, with
-		// totalSymbols 13 on reel 2 and no scatter, gene lies in rIndex..12.
-		var it = totalSymbols;
+		// The draw is from rIndex (0..3) up to symbolCount-1. One top symbol index is dropped on
+		// reels 0 and 4 or once a scatter has appeared, and another while freeCount > 0. For example,
+		// with totalSymbols 13 on reel 2 and no scatter, symbol lies in rIndex..12.
+		var symbolCount = totalSymbols;
 		var rIndex = Random.Range(0, 4);
 		
 		if(idx == 0 || idx == 4 || freeCount >0)
-			it--;
+			symbolCount--;
 		if(freeCount >0)
-			it--;
+			symbolCount--;
 			
-		var gene = Random.Range(rIndex, it) % it;
+		var symbol = Random.Range(rIndex, symbolCount) % symbolCount;
 		// Every scatter drawn raises freeCount, which narrows the later draws on this reel.
-		if (gene == scatterIndex) 
+		if (symbol == scatterIndex) 
 		{
 			freeCount++;
 		}
-		items[k].SetTileType(gene, false);
+		items[0].SetTileType(symbol, false);
 		
 		items = list.ToArray();
 		TweenMove();
@@ -250,27 +249,26 @@ public class Line : MonoBehaviour
 			items[i].idx = j++;
 		}
 		
-		var k = 0;
-		list.Add(items[k]);	//0
-		items[k].idx = j++;
-		items[k].MoveTo(8);
+		list.Add(items[0]);	//0
+		items[0].idx = j++;
+		items[0].MoveTo(8);
 		
 		
 		
-		var it = totalSymbols;
+		var symbolCount = totalSymbols;
 		var rIndex = Random.Range(0, 4);
 		
 		if(idx == 0 || idx == 4 || freeCount >0)
-			it--;
+			symbolCount--;
 		if(freeCount >0)
-			it--;
+			symbolCount--;
 			
-		var gene = Random.Range(rIndex, it) % it;
-		if (gene == scatterIndex) 
+		var symbol = Random.Range(rIndex, symbolCount) % symbolCount;
+		if (symbol == scatterIndex) 
 		{
 			freeCount++;
 		}
-		items[k].SetTileType(gene, false);
+		items[0].SetTileType(symbol, false);
 		
 		items = list.ToArray();
 		TweenMove();
