@@ -14,7 +14,7 @@ using UnityEngine;
 using Xunit;
 using WS = System.Net.WebSockets.WebSocket;
 
-// Job 18: the link to the slot host, through the Game scene, with a loopback peer in the test.
+// The link to the slot host, through the Game scene, with a loopback peer in the test.
 public class SlotHostTests : PlayTests
 {
 	int port;
